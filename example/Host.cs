@@ -102,15 +102,22 @@ public static class Host
 		}
 	}
 
-	// The first on-screen, interactable button named NAME, by object, sprite or label: pressed, released, clicked.
+	// The first on-screen, interactable button named NAME, by object, sprite or label: pressed, released and
+	// clicked in a frame, as Unity's event system does.
 	public static bool Click(string name)
 	{
-		Button button = find(GameObject.Find("Canvas").transform, name);
+		Button button = Find(name);
 		if (button == null) return false;
 		if (button.GetComponent<IPointerDownHandler>() != null) button.GetComponent<IPointerDownHandler>().OnPointerDown(new PointerEventData());
 		if (button.GetComponent<IPointerUpHandler>() != null) button.GetComponent<IPointerUpHandler>().OnPointerUp(new PointerEventData());
 		button.onClick.Invoke();
+		Wait(FRAME);
 		return true;
+	}
+
+	public static Button Find(string name)
+	{
+		return find(GameObject.Find("Canvas").transform, name);
 	}
 
 	// A line for each on-screen Text, Button and reel symbol, indented by depth.
