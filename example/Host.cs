@@ -120,7 +120,7 @@ public static class Host
 		return find(GameObject.Find("Canvas").transform, name);
 	}
 
-	// A line for each on-screen Text, Button and reel symbol, indented by depth.
+	// A line for each on-screen Text, Button (with its size) and reel symbol, indented by depth.
 	public static string Show()
 	{
 		StringBuilder screen = new StringBuilder();
@@ -138,8 +138,9 @@ public static class Host
 			Button button = obj.GetComponent<Button>();
 			Text text = obj.GetComponent<Text>();
 			Image image = obj.GetComponent<Image>();
+			Rect rect = obj.GetComponent<RectTransform>().rect;
 			if (button != null)
-				screen.AppendLine(indent + "[" + buttonName(button) + "]" + (button.interactable ? string.Empty : " (off)"));
+				screen.AppendLine(indent + "[" + buttonName(button) + "] " + rect.width * transform.localScale.x + "x" + rect.height * transform.localScale.y + (button.interactable ? string.Empty : " (off)"));
 			else if (text != null && text.enabled)
 				screen.AppendLine(indent + text.text.Replace("\n", " "));
 			else if (masked && image != null)

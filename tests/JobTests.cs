@@ -20,7 +20,7 @@ public class JobTests : Play
 		Assert.Equal(3, shown("BET"));
 		Assert.Equal(0, shown("WINNINGS"));
 		foreach (string button in new string[] { "bt_setting", "bt_spin", "bt_betmax", "bt_betone", "bt_leader", "bt_free" })
-			Assert.Contains("[" + button + "]", screen);
+			Assert.NotNull(Host.Find(button));
 		Assert.DoesNotContain("CURRENT CREDITS", screen);
 		Assert.DoesNotContain("Check your Achievements!", screen);
 		Assert.InRange(DateTime.Parse(SecurityPlayerPrefs.GetString("hourly", "")), DateTime.UtcNow.AddMinutes(9), DateTime.UtcNow.AddMinutes(10));
@@ -169,11 +169,11 @@ public class JobTests : Play
 		if (reward > 0)
 		{
 			Assert.Contains("Next ad in 04:59", screen);
-			Assert.Contains("[RewardAds] (off)", screen);
+			Assert.Null(Host.Find("RewardAds"));
 		}
 		else
 		{
-			Assert.Contains("[RewardAds]", screen);
+			Assert.NotNull(Host.Find("RewardAds"));
 		}
 	}
 
@@ -187,7 +187,7 @@ public class JobTests : Play
 		Host.Wait(0.3f);
 		Assert.Equal(0f, blink.color.a);
 		Host.Click("bt_free");
-		Assert.Contains("[HourlyObject] (off)", screen);
+		Assert.Null(Host.Find("HourlyObject"));
 
 		waitFor(() => Host.Find("Get 50 Credits") != null);
 		Host.Wait(0.3f);

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's value types and services: maths, time, screen, application, log,
-// audio (state only), saved settings, resources, textures and web requests.
+// audio (silent), saved settings, resources, textures and web requests.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -207,12 +207,11 @@ namespace UnityEngine
 		public bool playOnAwake = true, loop;
 		public float volume = 1f;
 		public AudioClip clip;
-		public bool isPlaying { get; private set; }
 
-		public void Play() { isPlaying = clip != null; }
-		public void PlayDelayed(float delay) { Play(); }
+		public void Play() { }
+		public void PlayDelayed(float delay) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
-		public void Stop() { isPlaying = false; }
+		public void Stop() { }
 	}
 
 	// Saved in one file under Application.persistentDataPath, written as each value is set.
@@ -244,12 +243,6 @@ namespace UnityEngine
 		{
 			saved[key] = value;
 			File.WriteAllText(file, JsonSerializer.Serialize(saved));
-		}
-
-		public static void DeleteAll()
-		{
-			saved.Clear();
-			File.Delete(file);
 		}
 	}
 
@@ -306,12 +299,11 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect };
+			return new Sprite { rect = rect };
 		}
 	}
 
@@ -335,7 +327,8 @@ namespace UnityEngine
 		}
 	}
 
-	// An HTTP GET in the background; HttpClient honours the standard http_proxy setting.
+	// An HTTP GET in the background; HttpClient honours the standard http_proxy setting. A failed request
+	// gives an empty text.
 	public class WWW
 	{
 		private static readonly HttpClient client = new HttpClient();
@@ -347,9 +340,8 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return request.IsCompleted; } }
-		public byte[] bytes { get { return request.IsCompletedSuccessfully ? request.Result : new byte[0]; } }
+		private byte[] bytes { get { return request.IsCompletedSuccessfully ? request.Result : new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
-		public string error { get { return request.IsFaulted ? request.Exception.InnerException.Message : null; } }
 
 		public Texture2D texture
 		{
