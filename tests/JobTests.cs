@@ -306,6 +306,18 @@ public class JobTests : Play
 		Assert.Null(GameObject.Find("Banner"));
 	}
 
+	[Fact]
+	public void ResumeFourHoursAfterTheLastBannerAsksForANewOne()
+	{
+		SecurityPlayerPrefs.SetString("banner", DateTime.UtcNow.AddHours(-5).ToString());
+		Host.Load();
+		Host.Wait(0.5f);
+		Assert.Null(GameObject.Find("Banner"));
+
+		Engine.ApplicationPause(false);
+		waitFor(() => GameObject.Find("Banner") != null);
+	}
+
 	[Theory]
 	[InlineData("ResultBuyItem", "cancelIAP", "False")]
 	[InlineData("ResultBuyItem", "com.midalio.wildfruits.iap.noad", "True")]
