@@ -34,7 +34,9 @@ public static class Host
 					if (!Click(argument)) Console.WriteLine("no button " + argument + " on the screen");
 					break;
 				case "wait":
-					Wait(float.Parse(argument, CultureInfo.InvariantCulture));
+					float seconds;
+					if (float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Wait(seconds);
+					else Console.WriteLine("wait takes a number of seconds");
 					break;
 				case "pause":
 					Engine.ApplicationPause(true);

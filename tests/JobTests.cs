@@ -32,6 +32,16 @@ public class JobTests : Play
 	}
 
 	[Fact]
+	public void TheHostGoesOnAfterAWaitWithoutSeconds()
+	{
+		Console.SetIn(new StringReader("wait\nwait abc\nshow\n"));
+		Host.Main();
+
+		Assert.Contains("wait takes a number of seconds", log);
+		Assert.Contains("CREDITS", log);
+	}
+
+	[Fact]
 	public void SpinStopsTheReelsInOrderOnWhatWasScoredAndPays()
 	{
 		Host.Load();
