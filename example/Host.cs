@@ -35,7 +35,7 @@ public static class Host
 					break;
 				case "wait":
 					float seconds;
-					if (float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Wait(seconds);
+					if (float.TryParse(argument, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out seconds)) Wait(seconds);
 					else Console.WriteLine("wait takes a number of seconds");
 					break;
 				case "pause":
