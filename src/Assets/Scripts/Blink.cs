@@ -26,7 +26,7 @@ public class Blink : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
 			return;
 
 		cover = new GameObject();
-		cover.AddComponent<UnityEngine.UI.Image>().sprite = (Sprite)Resources.Load<Sprite>(sprite);
+		cover.AddComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>(sprite);
 		cover.GetComponent<UnityEngine.UI.Image>().SetNativeSize();
 		cover.GetComponent<UnityEngine.UI.Image>().color = new Color(1f,1f,1f,0f);
 		cover.transform.SetParent(transform,false);
@@ -43,7 +43,7 @@ public class Blink : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
 		}
 	}
 	
-	public void resumeBlick()
+	public void resumeBlink()
 	{
 		isPaused = false;
 	}
@@ -53,6 +53,6 @@ public class Blink : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
 	}
 
 	public void OnPointerUp(PointerEventData data) {
-		resumeBlick();
+		resumeBlink();
 	}
 }

@@ -16,7 +16,7 @@ public class Effect : MonoBehaviour {
 	public void runEffect(string file)
 	{
 		cover = new GameObject();
-		cover.AddComponent<UnityEngine.UI.Image>().sprite = (Sprite)Resources.Load<Sprite>(file);
+		cover.AddComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>(file);
 		cover.GetComponent<UnityEngine.UI.Image>().type = UnityEngine.UI.Image.Type.Sliced;
 		cover.GetComponent<RectTransform>().offsetMax = new Vector2(125f,170f);
 		cover.GetComponent<RectTransform>().offsetMin = new Vector2(-125f,-170f);

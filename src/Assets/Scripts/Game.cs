@@ -2010,7 +2010,7 @@ public class Game : MonoBehaviour
 				isHourly = true;
 
 				GameObject.Find("HourlyObject").GetComponent<Button>().interactable = true;
-				freeCredit.GetComponent<Blink>().resumeBlick();
+				freeCredit.GetComponent<Blink>().resumeBlink();
 			}
 			else
 			{
@@ -2028,7 +2028,7 @@ public class Game : MonoBehaviour
 				isDaily = true;
 
 				GameObject.Find("DailyObject").GetComponent<Button>().interactable = true;
-				freeCredit.GetComponent<Blink>().resumeBlick();
+				freeCredit.GetComponent<Blink>().resumeBlink();
 			}
 			else
 			{
@@ -2045,7 +2045,7 @@ public class Game : MonoBehaviour
 				adWatchText.enabled = true;
 
 				GameObject.Find("RewardAds").GetComponent<Button>().interactable = true;
-				freeCredit.GetComponent<Blink>().resumeBlick();
+				freeCredit.GetComponent<Blink>().resumeBlink();
 				isAdTimed = true;
 			}
 			else
