@@ -1189,15 +1189,15 @@ public class Game : MonoBehaviour
 	}
 	private void onReelBroke(int value)
 	{
-		int index = value / 100;
-		int machine = (value - index * 100) / 10;
-		int colume = value % 10;
+		int steps = value / 100;
+		int machine = (value - steps * 100) / 10;
+		int column = value % 10;
 
-		if (colume < 2)
+		if (column < 2)
 		{
 			int i = Random.Range(5, 8);
 
-			if (colume == 1 && i == 2 &&
+			if (column == 1 && i == 2 &&
 				reel_item[machine][0][paylines[0][0]] == 1 &&
 				reel_item[machine][1][paylines[0][1]] == 1)
 			{
@@ -1205,8 +1205,8 @@ public class Game : MonoBehaviour
 				i += Random.Range(20, 30);
 			}
 
-			GameObject reelObj = GameObject.Find("Reel_" + machine + "_" + (colume + 1));
-			reelObj.GetComponent<Reel>().stopReel((i + index) * 0.03f, reel_index[machine][colume + 1]);
+			GameObject reelObj = GameObject.Find("Reel_" + machine + "_" + (column + 1));
+			reelObj.GetComponent<Reel>().stopReel((i + steps) * 0.03f, reel_index[machine][column + 1]);
 		}
 	}
 
@@ -1219,8 +1219,7 @@ public class Game : MonoBehaviour
 
 		reel_status[machine][index] = 0;
 
-		int sum = Mathf.Max(reel_status[machine]);
-		if (sum == 0)
+		if (Mathf.Max(reel_status[machine]) == 0)
 		{
 			if (isSound)
 			{
@@ -1383,7 +1382,7 @@ public class Game : MonoBehaviour
 			{
 				if(!isReview && spin_count > HOURLY_REWARD)
 				{
-					// REVIEW qeustion
+					// REVIEW question
 					ShowConfirm("Review 'Wild Fruits'", "Are your enjoying 'Wild Fruits'? Please rate and review 'Wild Fruits'!", "REVIEW", "LATER", "Review"); 
 				}
 			}
@@ -1657,7 +1656,7 @@ public class Game : MonoBehaviour
 	//////////////////////////////////////////////////////////////////////////
 
 
-	private void playSound(AudioClip clip, float volumn = 1, float delay = 0)
+	private void playSound(AudioClip clip, float volume = 1, float delay = 0)
 	{
 		if (isSound)
 		{
@@ -1668,7 +1667,7 @@ public class Game : MonoBehaviour
 			}
 			else
 			{
-				audioSource.PlayOneShot(clip, volumn);
+				audioSource.PlayOneShot(clip, volume);
 			}
 		}
 	}
@@ -1810,7 +1809,7 @@ public class Game : MonoBehaviour
 		titleObj.transform.SetParent(okObj.transform, false);
 		titleObj.transform.localPosition = new Vector3(0, 0, 0);
 
-		//Cancle button
+		//Cancel button
 		GameObject cancelObj = new GameObject();
 		cancelObj.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/bt_gray");
 		cancelObj.GetComponent<Image>().type = Image.Type.Sliced;
