@@ -299,7 +299,7 @@ public class Game : MonoBehaviour
 		close.AddComponent<Button>().image = close.GetComponent<Image>();
 		close.GetComponent<Button>().onClick.AddListener(closeFreeCredits);
 		close.transform.SetParent(free.transform, false);
-		close.transform.localPosition = new Vector3(popup.GetComponent<RectTransform>().rect.size.x / 2, popup.GetComponent<RectTransform>().rect.size.y / 2 - (HOURLY_REWARD + 10));
+		close.transform.localPosition = new Vector3(popup.GetComponent<RectTransform>().rect.size.x / 2, popup.GetComponent<RectTransform>().rect.size.y / 2 - 60);
 
 		GameObject numberBG = new GameObject();
 
@@ -458,7 +458,7 @@ public class Game : MonoBehaviour
 		guide.AddComponent<Text>().font = Resources.Load<Font>(COMMON_FONT);
 		guide.GetComponent<Text>().text = "Watch a Video ad\nand get free " + AD_REWARD + " CREDITS!";
 		guide.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
-		guide.GetComponent<Text>().fontSize = AD_REWARD;
+		guide.GetComponent<Text>().fontSize = 30;
 		guide.GetComponent<Text>().color = new Color(100 / 255f, 90 / 255f, 90 / 255f, 255 / 255f);
 		guide.GetComponent<RectTransform>().offsetMax = new Vector2(200, 50);
 		guide.GetComponent<RectTransform>().offsetMin = new Vector2(-200, -50);
@@ -631,7 +631,7 @@ public class Game : MonoBehaviour
 			GameObject star = new GameObject();
 			star.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/star");
 			star.GetComponent<Image>().SetNativeSize();
-			star.transform.localPosition = new Vector3((2 - i) * HOURLY_REWARD, -160, 0);
+			star.transform.localPosition = new Vector3((2 - i) * 50, -160, 0);
 			star.transform.SetParent(popup.transform, false);
 		}
 
@@ -705,8 +705,8 @@ public class Game : MonoBehaviour
 				// reel
 				GameObject obj = new GameObject("Reel_" + machine + "_" + col);
 				obj.AddComponent<Reel>().initReel(machine, col, reel[col], reel_index[machine][col]);
-				obj.AddComponent<RectTransform>().offsetMax = new Vector2(2 * HOURLY_REWARD, 2 * HOURLY_REWARD);
-				obj.GetComponent<RectTransform>().offsetMin = new Vector2(-2 * HOURLY_REWARD, -2 * HOURLY_REWARD);
+				obj.AddComponent<RectTransform>().offsetMax = new Vector2(100, 100);
+				obj.GetComponent<RectTransform>().offsetMin = new Vector2(-100, -100);
 				obj.transform.SetParent(panel.transform, false);
 				obj.transform.localPosition = new Vector3(0, 0, 0);
 			}
@@ -964,7 +964,7 @@ public class Game : MonoBehaviour
 
 		if (lucky_timer <= 0)
 		{
-			if (spin_count == 0 || credit < bet * 10 || (credit < 1000 && spin_count < HOURLY_REWARD && Random.Range(0, 100) < 20)
+			if (spin_count == 0 || credit < bet * 10 || (credit < 1000 && spin_count < 50 && Random.Range(0, 100) < 20)
 			    || (credit < 1000 && Random.Range(0, 1000) < 5) || (credit >= 1000 && credit < 5000 && Random.Range(0, 1000) < 4)
 			    || (credit >= 5000 && Random.Range(0, 1000) < 3))
 			{
@@ -972,10 +972,10 @@ public class Game : MonoBehaviour
 			}
 		}
 
-		int lucky_bonus = AD_REWARD;
+		int lucky_bonus = 30;
 		if (lucky_timer > 0)
 		{
-			lucky_bonus += AD_REWARD;
+			lucky_bonus += 30;
 			lucky_timer--;
 		}
 
@@ -1380,7 +1380,7 @@ public class Game : MonoBehaviour
 			int idx = Random.Range(0, 100);
 			if (idx < 5 || (idx < 10 && win >= 100))
 			{
-				if(!isReview && spin_count > HOURLY_REWARD)
+				if(!isReview && spin_count > 50)
 				{
 					// REVIEW question
 					ShowConfirm("Review 'Wild Fruits'", "Are your enjoying 'Wild Fruits'? Please rate and review 'Wild Fruits'!", "REVIEW", "LATER", "Review"); 
@@ -1709,7 +1709,7 @@ public class Game : MonoBehaviour
 		freeView.transform.localPosition = new Vector3(-W_WIDTH, 0);
 
 		int idx = Random.Range(0, 100);
-		if (idx < 5 && !isReview && spin_count > HOURLY_REWARD)
+		if (idx < 5 && !isReview && spin_count > 50)
 		{
 			ShowConfirm("Review 'Wild Fruits'", "Are your enjoying 'Wild Fruits'? Please rate and review 'Wild Fruits'!", "REVIEW", "LATER", "Review");
 		}
@@ -1736,7 +1736,7 @@ public class Game : MonoBehaviour
 		infoView.transform.localPosition = new Vector3(W_WIDTH, 0);
 
 		int idx = Random.Range(0, 100);
-		if (idx < 5 && !isReview && spin_count > HOURLY_REWARD)
+		if (idx < 5 && !isReview && spin_count > 50)
 		{
 			ShowConfirm("Review 'Wild Fruits'", "Are your enjoying 'Wild Fruits'? Please rate and review 'Wild Fruits'!", "REVIEW", "LATER", "Review");
 		}
@@ -1775,7 +1775,7 @@ public class Game : MonoBehaviour
 		titleObj.AddComponent<Text>().font = Resources.Load<Font>(COMMON_FONT);
 		titleObj.GetComponent<Text>().text = body;
 		titleObj.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
-		titleObj.GetComponent<Text>().fontSize = AD_REWARD;
+		titleObj.GetComponent<Text>().fontSize = 30;
 		titleObj.GetComponent<Text>().color = new Color(100 / 255f, 90 / 255f, 90 / 255f, 255 / 255f);
 		titleObj.GetComponent<RectTransform>().offsetMax = new Vector2(250, 100);
 		titleObj.GetComponent<RectTransform>().offsetMin = new Vector2(-250, -100);
