@@ -181,7 +181,7 @@ public class Game : MonoBehaviour
 
 		spin_count = SecurityPlayerPrefs.GetInt("SpinCount", 0);
 		credit = SecurityPlayerPrefs.GetInt("Credit", CREDITS);
-		bet = SecurityPlayerPrefs.GetInt("Bet", 3);
+		bet = SecurityPlayerPrefs.GetInt("Bet", MAXBET);
 		win = 0;
 		lucky_timer = 0;
 		isSpinning = false;
@@ -2059,7 +2059,7 @@ public class Game : MonoBehaviour
 	{
 		if (!isHourly || !isDaily || !isAdTimed)
 		{
-			if ((ticks / 10000000) < (DateTime.UtcNow.Ticks / 10000000))
+			if ((ticks / TimeSpan.TicksPerSecond) < (DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond))
 			{
 				updateTimer();
 			}
