@@ -121,8 +121,8 @@ public class Game : MonoBehaviour
 		//Set Gravity to (0, 0, 0)
 		Physics.gravity = new Vector3(0f, 0f, 0f);
 
-		S_WIDTH = (float)Screen.width;
-		S_HEIGHT = (float)Screen.height;
+		S_WIDTH = Screen.width;
+		S_HEIGHT = Screen.height;
 		Camera.main.orthographicSize = 1136f / 2;
 		W_WIDTH = 1136f * (S_WIDTH / S_HEIGHT);
 		W_HEIGHT = 1136f;
@@ -759,7 +759,7 @@ public class Game : MonoBehaviour
 
 		betNumber = new GameObject();
 		betNumber.AddComponent<Text>().font = Resources.Load<Font>(NUMBER_FONT);
-		betNumber.GetComponent<Text>().text = string.Empty + bet;
+		betNumber.GetComponent<Text>().text = bet.ToString();
 		betNumber.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
 		betNumber.GetComponent<Text>().color = Color.red;
 		betNumber.GetComponent<Text>().fontSize = 45;
@@ -800,7 +800,7 @@ public class Game : MonoBehaviour
 
 		winNumber = new GameObject();
 		winNumber.AddComponent<Text>().font = Resources.Load<Font>(NUMBER_FONT);
-		winNumber.GetComponent<Text>().text = string.Empty + string.Format("{0:#,###0}", win);
+		winNumber.GetComponent<Text>().text = string.Format("{0:#,###0}", win);
 		winNumber.GetComponent<Text>().alignment = TextAnchor.MiddleRight;
 		winNumber.GetComponent<Text>().color = Color.red;
 		winNumber.GetComponent<Text>().fontSize = 45;
@@ -871,7 +871,7 @@ public class Game : MonoBehaviour
 		setting_Button.image = setting_image;
 		setting_Button.transition = Selectable.Transition.SpriteSwap;
 		SpriteState sprite_spin = new SpriteState();
-		sprite_spin.pressedSprite = Resources.Load<Sprite>("Images/bt_spin_on"); ;
+		sprite_spin.pressedSprite = Resources.Load<Sprite>("Images/bt_spin_on");
 		setting_Button.spriteState = sprite_spin;
 		spin.transform.localPosition = new Vector3(220, -400, 0);
 		spin.transform.SetParent(body.transform, false);
@@ -886,7 +886,7 @@ public class Game : MonoBehaviour
 		setting_Button.image = setting_image;
 		setting_Button.transition = Selectable.Transition.SpriteSwap;
 		SpriteState sprite_betmax = new SpriteState();
-		sprite_betmax.pressedSprite = Resources.Load<Sprite>("Images/bt_betmax_on"); ;
+		sprite_betmax.pressedSprite = Resources.Load<Sprite>("Images/bt_betmax_on");
 		setting_Button.spriteState = sprite_betmax;
 		maxbet.transform.localPosition = new Vector3(100, -400, 0);
 		maxbet.transform.SetParent(body.transform, false);
@@ -900,7 +900,7 @@ public class Game : MonoBehaviour
 		setting_Button.image = setting_image;
 		setting_Button.transition = Selectable.Transition.SpriteSwap;
 		SpriteState sprite_betone = new SpriteState();
-		sprite_betone.pressedSprite = Resources.Load<Sprite>("Images/bt_betone_on"); ;
+		sprite_betone.pressedSprite = Resources.Load<Sprite>("Images/bt_betone_on");
 		setting_Button.spriteState = sprite_betone;
 		betone.transform.localPosition = new Vector3(-10, -400, 0);
 		betone.transform.SetParent(body.transform, false);
@@ -914,7 +914,7 @@ public class Game : MonoBehaviour
 		setting_Button.image = setting_image;
 		setting_Button.transition = Selectable.Transition.SpriteSwap;
 		SpriteState sprite_leader = new SpriteState();
-		sprite_leader.pressedSprite = Resources.Load<Sprite>("Images/bt_leader_on"); ;
+		sprite_leader.pressedSprite = Resources.Load<Sprite>("Images/bt_leader_on");
 		setting_Button.spriteState = sprite_leader;
 		leader.transform.localPosition = new Vector3(-120, -400, 0);
 		leader.transform.SetParent(body.transform, false);
@@ -928,7 +928,7 @@ public class Game : MonoBehaviour
 		setting_Button.image = setting_image;
 		setting_Button.transition = Selectable.Transition.SpriteSwap;
 		SpriteState sprite_free = new SpriteState();
-		sprite_free.pressedSprite = Resources.Load<Sprite>("Images/bt_free_on"); ;
+		sprite_free.pressedSprite = Resources.Load<Sprite>("Images/bt_free_on");
 		setting_Button.spriteState = sprite_free;
 		freeCredit.transform.localPosition = new Vector3(-230, -400, 0);
 		freeCredit.transform.SetParent(body.transform, false);
@@ -960,7 +960,7 @@ public class Game : MonoBehaviour
 		win = 0;
 		identicals.Clear();
 		creditNumber.GetComponent<Number>().SetNumber(credit);
-		winNumber.GetComponent<Text>().text = string.Empty + string.Format("{0:#,###0}", win);
+		winNumber.GetComponent<Text>().text = string.Format("{0:#,###0}", win);
 
 		if (lucky_timer <= 0)
 		{
@@ -1394,7 +1394,7 @@ public class Game : MonoBehaviour
 	{
 		credit += win;
 		creditNumber.GetComponent<Number>().SetNumberWithAnimation(credit);
-		winNumber.GetComponent<Text>().text = string.Empty + string.Format("{0:#,###0}", win);
+		winNumber.GetComponent<Text>().text = string.Format("{0:#,###0}", win);
 
 		SecurityPlayerPrefs.SetInt("Credit", credit);
 		SecurityPlayerPrefs.SetInt("Bet", bet);
@@ -1403,7 +1403,7 @@ public class Game : MonoBehaviour
 
 		for (int machine = 0; machine < MACHINE; machine++)
 		{
-			SecurityPlayerPrefs.SetString("Reel" + (machine + 1), string.Empty +
+			SecurityPlayerPrefs.SetString("Reel" + (machine + 1),
 				(reel_index[machine][0] - reel_adjust[machine][0]) + "|" +
 				(reel_index[machine][1] - reel_adjust[machine][1]) + "|" +
 				(reel_index[machine][2] - reel_adjust[machine][2]));
@@ -1451,7 +1451,7 @@ public class Game : MonoBehaviour
 		}
 
 		bet = Mathf.Min(MAXBET, credit);
-		betNumber.GetComponent<Text>().text = string.Empty + bet;
+		betNumber.GetComponent<Text>().text = bet.ToString();
 
 		startSpin();
 	}
@@ -1462,7 +1462,7 @@ public class Game : MonoBehaviour
 
 		playSound(buttonSound);
 		bet = (bet % MAXBET) + 1;
-		betNumber.GetComponent<Text>().text = string.Empty + bet;
+		betNumber.GetComponent<Text>().text = bet.ToString();
 	}
 
 	private IEnumerator highlightLine(int lines)
@@ -2014,7 +2014,7 @@ public class Game : MonoBehaviour
 			else
 			{
 				TimeSpan ts = new TimeSpan(hourly.Ticks - ticks);
-				hourlyText.text = string.Empty + ts.ToString().Substring(0, 8);
+				hourlyText.text = ts.ToString().Substring(0, 8);
 			}
 		}
 
@@ -2032,7 +2032,7 @@ public class Game : MonoBehaviour
 			else
 			{
 				TimeSpan ts = new TimeSpan(daily.Ticks - ticks);
-				dailyText.text = string.Empty + ts.ToString().Substring(0, 8);
+				dailyText.text = ts.ToString().Substring(0, 8);
 			}
 		}
 
