@@ -558,49 +558,49 @@ public class Game : MonoBehaviour
 		guide.transform.localPosition = new Vector3(0, 275, 0);
 
 
-		GameObject settingObject = new GameObject();
-		settingObject.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/bt_blue");
-		settingObject.GetComponent<Image>().SetNativeSize();
-		settingObject.AddComponent<Button>().image = settingObject.GetComponent<Image>();
-		settingObject.GetComponent<Button>().onClick.AddListener(onAchievement);
-		settingObject.transform.localPosition = new Vector3(0, 210, 0);
-		settingObject.transform.SetParent(popup.transform, false);
+		GameObject achievementObject = new GameObject();
+		achievementObject.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/bt_blue");
+		achievementObject.GetComponent<Image>().SetNativeSize();
+		achievementObject.AddComponent<Button>().image = achievementObject.GetComponent<Image>();
+		achievementObject.GetComponent<Button>().onClick.AddListener(onAchievement);
+		achievementObject.transform.localPosition = new Vector3(0, 210, 0);
+		achievementObject.transform.SetParent(popup.transform, false);
 
-		GameObject settingGet = new GameObject();
-		Text settingGetText = settingGet.AddComponent<Text>();
-		settingGetText.font = Resources.Load<Font>(COMMON_FONT);
-		settingGetText.text = "Achievements";
-		settingGetText.alignment = TextAnchor.MiddleCenter;
-		settingGetText.color = Color.white;
-		settingGetText.fontSize = 35;
-		settingGet.AddComponent<Outline>().effectColor = Color.black;
-		settingGet.GetComponent<RectTransform>().offsetMax = new Vector2(200, 50);
-		settingGet.GetComponent<RectTransform>().offsetMin = new Vector2(-200, -50);
-		settingGet.transform.SetParent(settingObject.transform, false);
-		settingGet.transform.localPosition = new Vector3(0, 0, 0);
+		GameObject achievementGet = new GameObject();
+		Text achievementGetText = achievementGet.AddComponent<Text>();
+		achievementGetText.font = Resources.Load<Font>(COMMON_FONT);
+		achievementGetText.text = "Achievements";
+		achievementGetText.alignment = TextAnchor.MiddleCenter;
+		achievementGetText.color = Color.white;
+		achievementGetText.fontSize = 35;
+		achievementGet.AddComponent<Outline>().effectColor = Color.black;
+		achievementGet.GetComponent<RectTransform>().offsetMax = new Vector2(200, 50);
+		achievementGet.GetComponent<RectTransform>().offsetMin = new Vector2(-200, -50);
+		achievementGet.transform.SetParent(achievementObject.transform, false);
+		achievementGet.transform.localPosition = new Vector3(0, 0, 0);
 
 
 
-		GameObject settingObject2 = new GameObject();
-		settingObject2.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/bt_blue");
-		settingObject2.GetComponent<Image>().SetNativeSize();
-		settingObject2.AddComponent<Button>().image = settingObject2.GetComponent<Image>();
-		settingObject2.GetComponent<Button>().onClick.AddListener(onLeaderBoard);
-		settingObject2.transform.localPosition = new Vector3(0, 50, 0);
-		settingObject2.transform.SetParent(popup.transform, false);
+		GameObject leaderboardObject = new GameObject();
+		leaderboardObject.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/bt_blue");
+		leaderboardObject.GetComponent<Image>().SetNativeSize();
+		leaderboardObject.AddComponent<Button>().image = leaderboardObject.GetComponent<Image>();
+		leaderboardObject.GetComponent<Button>().onClick.AddListener(onLeaderBoard);
+		leaderboardObject.transform.localPosition = new Vector3(0, 50, 0);
+		leaderboardObject.transform.SetParent(popup.transform, false);
 
-		GameObject settingGet2 = new GameObject();
-		Text settingGetText2 = settingGet2.AddComponent<Text>();
-		settingGetText2.font = Resources.Load<Font>(COMMON_FONT);
-		settingGetText2.text = "Leaderboard";
-		settingGetText2.alignment = TextAnchor.MiddleCenter;
-		settingGetText2.color = Color.white;
-		settingGetText2.fontSize = 35;
-		settingGet2.AddComponent<Outline>().effectColor = Color.black;
-		settingGet2.GetComponent<RectTransform>().offsetMax = new Vector2(200, 50);
-		settingGet2.GetComponent<RectTransform>().offsetMin = new Vector2(-200, -50);
-		settingGet2.transform.SetParent(settingObject2.transform, false);
-		settingGet2.transform.localPosition = new Vector3(0, 0, 0);
+		GameObject leaderboardGet = new GameObject();
+		Text leaderboardGetText = leaderboardGet.AddComponent<Text>();
+		leaderboardGetText.font = Resources.Load<Font>(COMMON_FONT);
+		leaderboardGetText.text = "Leaderboard";
+		leaderboardGetText.alignment = TextAnchor.MiddleCenter;
+		leaderboardGetText.color = Color.white;
+		leaderboardGetText.fontSize = 35;
+		leaderboardGet.AddComponent<Outline>().effectColor = Color.black;
+		leaderboardGet.GetComponent<RectTransform>().offsetMax = new Vector2(200, 50);
+		leaderboardGet.GetComponent<RectTransform>().offsetMin = new Vector2(-200, -50);
+		leaderboardGet.transform.SetParent(leaderboardObject.transform, false);
+		leaderboardGet.transform.localPosition = new Vector3(0, 0, 0);
 
 		guide = new GameObject();
 		guide.AddComponent<Text>().font = Resources.Load<Font>(COMMON_FONT);
@@ -635,15 +635,15 @@ public class Game : MonoBehaviour
 			star.transform.SetParent(popup.transform, false);
 		}
 
-		close = new GameObject();
-		close.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/bt_green");
-		close.GetComponent<Image>().type = Image.Type.Sliced;
-		close.GetComponent<RectTransform>().offsetMax = new Vector2(158, 30);
-		close.GetComponent<RectTransform>().offsetMin = new Vector2(-158, -30);
-		close.AddComponent<Button>().image = close.GetComponent<Image>();
-		close.GetComponent<Button>().onClick.AddListener(onReview);
-		close.transform.localPosition = new Vector3(0, -230, 0);
-		close.transform.SetParent(popup.transform, false);
+		GameObject review = new GameObject();
+		review.AddComponent<Image>().sprite = Resources.Load<Sprite>("Images/bt_green");
+		review.GetComponent<Image>().type = Image.Type.Sliced;
+		review.GetComponent<RectTransform>().offsetMax = new Vector2(158, 30);
+		review.GetComponent<RectTransform>().offsetMin = new Vector2(-158, -30);
+		review.AddComponent<Button>().image = review.GetComponent<Image>();
+		review.GetComponent<Button>().onClick.AddListener(onReview);
+		review.transform.localPosition = new Vector3(0, -230, 0);
+		review.transform.SetParent(popup.transform, false);
 
 		guide = new GameObject();
 		guide.AddComponent<Text>().font = Resources.Load<Font>(COMMON_FONT);
@@ -654,7 +654,7 @@ public class Game : MonoBehaviour
 		guide.AddComponent<Outline>().effectColor = Color.black;
 		guide.GetComponent<RectTransform>().offsetMax = new Vector2(200, 50);
 		guide.GetComponent<RectTransform>().offsetMin = new Vector2(-200, -50);
-		guide.transform.SetParent(close.transform, false);
+		guide.transform.SetParent(review.transform, false);
 		guide.transform.localPosition = new Vector3(0, 0, 0);
 
 		infoView.transform.localPosition = new Vector3(W_WIDTH, 0);
@@ -678,14 +678,14 @@ public class Game : MonoBehaviour
 
 		//Setting
 		GameObject setting = new GameObject();
-		Button setting_Button = setting.AddComponent<Button>();
-		Image setting_image = setting.AddComponent<Image>();
-		setting_image.sprite = Resources.Load<Sprite>("Images/bt_setting");
-		setting_image.SetNativeSize();
-		setting_Button.image = setting_image;
+		Button button = setting.AddComponent<Button>();
+		Image image = setting.AddComponent<Image>();
+		image.sprite = Resources.Load<Sprite>("Images/bt_setting");
+		image.SetNativeSize();
+		button.image = image;
 		setting.transform.localPosition = new Vector3(W_WIDTH / 2 - 35, W_HEIGHT / 2 - 35, 0);
 		setting.transform.SetParent(body.transform, false);
-		setting_Button.onClick.AddListener(onSetting);
+		button.onClick.AddListener(onSetting);
 
 		// =================================== paylines
 		for (int machine = 0; machine < MACHINE; machine++)
@@ -864,77 +864,77 @@ public class Game : MonoBehaviour
 		bg.transform.localPosition = new Vector3(0, 40, 0);
 
 		GameObject spin = new GameObject();
-		setting_Button = spin.AddComponent<Button>();
-		setting_image = spin.AddComponent<Image>();
-		setting_image.sprite = Resources.Load<Sprite>("Images/bt_spin");
-		setting_image.SetNativeSize();
-		setting_Button.image = setting_image;
-		setting_Button.transition = Selectable.Transition.SpriteSwap;
+		button = spin.AddComponent<Button>();
+		image = spin.AddComponent<Image>();
+		image.sprite = Resources.Load<Sprite>("Images/bt_spin");
+		image.SetNativeSize();
+		button.image = image;
+		button.transition = Selectable.Transition.SpriteSwap;
 		SpriteState sprite_spin = new SpriteState();
 		sprite_spin.pressedSprite = Resources.Load<Sprite>("Images/bt_spin_on");
-		setting_Button.spriteState = sprite_spin;
+		button.spriteState = sprite_spin;
 		spin.transform.localPosition = new Vector3(220, -400, 0);
 		spin.transform.SetParent(body.transform, false);
-		setting_Button.onClick.AddListener(startSpin);
+		button.onClick.AddListener(startSpin);
 
 
 		GameObject maxbet = new GameObject();
-		setting_Button = maxbet.AddComponent<Button>();
-		setting_image = maxbet.AddComponent<Image>();
-		setting_image.sprite = Resources.Load<Sprite>("Images/bt_betmax");
-		setting_image.SetNativeSize();
-		setting_Button.image = setting_image;
-		setting_Button.transition = Selectable.Transition.SpriteSwap;
+		button = maxbet.AddComponent<Button>();
+		image = maxbet.AddComponent<Image>();
+		image.sprite = Resources.Load<Sprite>("Images/bt_betmax");
+		image.SetNativeSize();
+		button.image = image;
+		button.transition = Selectable.Transition.SpriteSwap;
 		SpriteState sprite_betmax = new SpriteState();
 		sprite_betmax.pressedSprite = Resources.Load<Sprite>("Images/bt_betmax_on");
-		setting_Button.spriteState = sprite_betmax;
+		button.spriteState = sprite_betmax;
 		maxbet.transform.localPosition = new Vector3(100, -400, 0);
 		maxbet.transform.SetParent(body.transform, false);
-		setting_Button.onClick.AddListener(onMaxBet);
+		button.onClick.AddListener(onMaxBet);
 
 		GameObject betone = new GameObject();
-		setting_Button = betone.AddComponent<Button>();
-		setting_image = betone.AddComponent<Image>();
-		setting_image.sprite = Resources.Load<Sprite>("Images/bt_betone");
-		setting_image.SetNativeSize();
-		setting_Button.image = setting_image;
-		setting_Button.transition = Selectable.Transition.SpriteSwap;
+		button = betone.AddComponent<Button>();
+		image = betone.AddComponent<Image>();
+		image.sprite = Resources.Load<Sprite>("Images/bt_betone");
+		image.SetNativeSize();
+		button.image = image;
+		button.transition = Selectable.Transition.SpriteSwap;
 		SpriteState sprite_betone = new SpriteState();
 		sprite_betone.pressedSprite = Resources.Load<Sprite>("Images/bt_betone_on");
-		setting_Button.spriteState = sprite_betone;
+		button.spriteState = sprite_betone;
 		betone.transform.localPosition = new Vector3(-10, -400, 0);
 		betone.transform.SetParent(body.transform, false);
-		setting_Button.onClick.AddListener(onBetOne);
+		button.onClick.AddListener(onBetOne);
 
 		GameObject leader = new GameObject();
-		setting_Button = leader.AddComponent<Button>();
-		setting_image = leader.AddComponent<Image>();
-		setting_image.sprite = Resources.Load<Sprite>("Images/bt_leader");
-		setting_image.SetNativeSize();
-		setting_Button.image = setting_image;
-		setting_Button.transition = Selectable.Transition.SpriteSwap;
+		button = leader.AddComponent<Button>();
+		image = leader.AddComponent<Image>();
+		image.sprite = Resources.Load<Sprite>("Images/bt_leader");
+		image.SetNativeSize();
+		button.image = image;
+		button.transition = Selectable.Transition.SpriteSwap;
 		SpriteState sprite_leader = new SpriteState();
 		sprite_leader.pressedSprite = Resources.Load<Sprite>("Images/bt_leader_on");
-		setting_Button.spriteState = sprite_leader;
+		button.spriteState = sprite_leader;
 		leader.transform.localPosition = new Vector3(-120, -400, 0);
 		leader.transform.SetParent(body.transform, false);
-		setting_Button.onClick.AddListener(onLeaderBoard);
+		button.onClick.AddListener(onLeaderBoard);
 
 		freeCredit = new GameObject();
-		setting_Button = freeCredit.AddComponent<Button>();
-		setting_image = freeCredit.AddComponent<Image>();
-		setting_image.sprite = Resources.Load<Sprite>("Images/bt_free");
-		setting_image.SetNativeSize();
-		setting_Button.image = setting_image;
-		setting_Button.transition = Selectable.Transition.SpriteSwap;
+		button = freeCredit.AddComponent<Button>();
+		image = freeCredit.AddComponent<Image>();
+		image.sprite = Resources.Load<Sprite>("Images/bt_free");
+		image.SetNativeSize();
+		button.image = image;
+		button.transition = Selectable.Transition.SpriteSwap;
 		SpriteState sprite_free = new SpriteState();
 		sprite_free.pressedSprite = Resources.Load<Sprite>("Images/bt_free_on");
-		setting_Button.spriteState = sprite_free;
+		button.spriteState = sprite_free;
 		freeCredit.transform.localPosition = new Vector3(-230, -400, 0);
 		freeCredit.transform.SetParent(body.transform, false);
 		freeCredit.AddComponent<Blink>();
 		freeCredit.GetComponent<Blink>().startBlink("Images/bt_free_fire");
-		setting_Button.onClick.AddListener(onFreeCredits);
+		button.onClick.AddListener(onFreeCredits);
 	}
 
 	private void startSpin()
@@ -1746,9 +1746,9 @@ public class Game : MonoBehaviour
 	{
 		GameObject blackscreen = new GameObject();
 		blackscreen.AddComponent<Image>().canvasRenderer.SetColor(new Color(0f, 0f, 0f, 0.5f));
-		RectTransform freeRT = blackscreen.GetComponent<RectTransform>();
-		freeRT.offsetMin = new Vector2(-W_WIDTH / 2, -W_HEIGHT / 2);
-		freeRT.offsetMax = new Vector2(+W_WIDTH / 2, +W_HEIGHT / 2);
+		RectTransform blackscreenRT = blackscreen.GetComponent<RectTransform>();
+		blackscreenRT.offsetMin = new Vector2(-W_WIDTH / 2, -W_HEIGHT / 2);
+		blackscreenRT.offsetMax = new Vector2(+W_WIDTH / 2, +W_HEIGHT / 2);
 		blackscreen.transform.SetParent(gameView.transform, false);
 		blackscreen.transform.localPosition = new Vector3(0, 0, 0);
 
