@@ -16,8 +16,8 @@ public class Blink : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
 		if (isPaused || !isBlinking)
 			return;
 
-		float mod = Mathf.PingPong(Time.time * 2, 1f);
-		cover.GetComponent<UnityEngine.UI.Image>().color = new Color(1f, 1f, 1f, mod);
+		float alpha = Mathf.PingPong(Time.time * 2, 1f);
+		cover.GetComponent<UnityEngine.UI.Image>().color = new Color(1f, 1f, 1f, alpha);
 	}
 
 	public void startBlink(string sprite)

@@ -47,7 +47,7 @@ public class Effect : MonoBehaviour {
 		}
 
 		timer += Time.deltaTime;
-		float mod = Mathf.Max(0.1f, Mathf.Min(1,duration/2 - Mathf.Abs(timer - duration/2)));
-		cover.GetComponent<UnityEngine.UI.Image>().color = new Color(1f, 1f, 1f, mod);
+		float alpha = Mathf.Max(0.1f, Mathf.Min(1,duration/2 - Mathf.Abs(timer - duration/2)));
+		cover.GetComponent<UnityEngine.UI.Image>().color = new Color(1f, 1f, 1f, alpha);
 	}
 }
